@@ -120,8 +120,8 @@ public class StartDraw : MonoBehaviour
 		
 		PrefabPointText.text = string.Empty + points;
 		
-		// This compares against the normal-mode best regardless of hardMode.
-		if (PlayerPrefs.GetInt("BestScore") < points) {
+		// This compares against the best of the mode being played.
+		if (PlayerPrefs.GetInt(hardMode ? "BestScoreHM" : "BestScore") < points) {
 			PrefabPointTextHS.text = "^.^";    
 		}
 		

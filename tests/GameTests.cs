@@ -80,6 +80,13 @@ public class GameTests
 		Play("launch");
 		Play("hard", "start");
 		Assert.Equal("9", game.PrefabPointTextHS.text);
+		// The record marker follows the hard-mode best, not the lower normal one.
+		SinkTo(-8.5f);
+		Play("wait 0.1");
+		Assert.Equal("9", game.PrefabPointTextHS.text);
+		SinkTo(-10.5f);
+		Play("wait 0.1");
+		Assert.Equal("^.^", game.PrefabPointTextHS.text);
 	}
 
 	[Fact]
