@@ -84,7 +84,7 @@ public class StartDraw : MonoBehaviour
 				// Each press starts a new stroke object. The "Clone" tag lets restartGame remove
 				// it, and it is destroyed after 15 s anyway, so old lines vanish while the view
 				// sinks.
-				DrawingObject = (GameObject)Instantiate (DrawingObjectPrefab);
+				DrawingObject = Instantiate (DrawingObjectPrefab);
 				DrawingObject.tag = "Clone";
 				Destroy (DrawingObject, 15f);
 				Draw = DrawingObject.GetComponent<Drawer> ();

@@ -30,7 +30,7 @@ public class TextMeshSharpener : MonoBehaviour
 	{
 		float pixelHeight = Camera.main.pixelHeight;
 		float cameraHeight = Camera.main.orthographicSize * 2.0F;
-		float worldUnitsPerPixel = cameraHeight / (float)pixelHeight;
+		float worldUnitsPerPixel = cameraHeight / pixelHeight;
 		
 		float desiredPhysicalFontSize = 128; // allows a retina-ready rich font
 		
